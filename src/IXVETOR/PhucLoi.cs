@@ -1019,8 +1019,8 @@ namespace IXVETOR
 				{
 					return;
 				}
-				g.fillRect(x, y, w, h, 10);
 				g.setColor(0x221303, 1f);
+				g.fillRect(x, y, w, h, 10);
 				g.setColor(Color.white);
 				g.fillRect(x + 1, y + 1, w - 2, h - 2, 10);
 				g.drawImage(imgX, x + w - 5 - imgX.getWidth(), y + 3, 0);

@@ -1,0 +1,6 @@
+public class Item
+{
+	public ItemTemplate template;
+	public int quantity;
+	public ItemOption[] itemOption;
+}

@@ -1,0 +1,5 @@
+public class ItemOptionTemplate
+{
+	public int id;
+	public string name;
+}

@@ -1,0 +1,7 @@
+public class ItemTemplate
+{
+	public int iconID;
+	public int type;
+	public string name;
+	public string description;
+}
