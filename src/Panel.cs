@@ -34,6 +34,10 @@ public class Panel
 	public void addItemDetail(Item item)
 	{
 		cp = new ChatPopup();
+		if (item.itemOption == null)
+		{
+			return;
+		}
 		for (int i = 0; i < item.itemOption.Length; i++)
 		{
 			if (item.itemOption[i].optionTemplate.id == 107)

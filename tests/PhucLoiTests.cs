@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using IXVETOR;
 using Newtonsoft.Json;
 using Xunit;
@@ -77,7 +78,7 @@ public class PhucLoiTests
 
 	static Item NewItem(int icon, int type, params ItemOption[] options)
 	{
-		return new Item { template = new ItemTemplate { iconID = icon, type = type, name = "Kiếm", description = "Một thanh kiếm sắc." }, quantity = 3, itemOption = options };
+		return new Item { template = new ItemTemplate { iconID = icon, type = type, name = "Kiếm", description = string.Concat(Enumerable.Repeat("Một thanh kiếm sắc. ", 60)) }, quantity = 3, itemOption = options };
 	}
 
 	static ItemOption Opt(int id, int param)
@@ -251,6 +252,19 @@ public class PhucLoiTests
 		Assert.Equal(Art("panel/maxstar.png"), Rgb(b, 245, 102));
 		Assert.True(Count(b, 0x008800, 195, 128, 250, 14) > 0);
 		Assert.Equal(0xFFFFFF, Rgb(b, 300, 395));
+
+		// Dragged far up, the long description comes to its end, above the bottom of the text area.
+		GameCanvas.pointerPressed(230, 330);
+		Frame();
+		GameCanvas.pointerDragged(230, 0);
+		Frame();
+		GameCanvas.pointerReleased(230, 0);
+		for (int i = 0; i < 15; i++)
+		{
+			b = Frame();
+		}
+		Assert.True(Count(b, 0x606060, 198, 114, 240, 100) > 0);
+		Assert.Equal(0, Count(b, 0x606060, 198, 320, 240, 40));
 
 		b = Click(438, 88);
 		Assert.Equal(Art("phucloi2/backbg.png"), Rgb(b, 300, 395));

@@ -419,9 +419,10 @@ namespace IXVETOR
 				if (itemDetails != null && itemDetails.itemOption != null)
 				{
 					// Uses the same wrapping as paintItemDetails, so the line count matches the
-					// description lines drawn.
-					List<string> descriptionLines = BreakStringIntoLines(itemDetails.template.description, wInfo6 - 12, mFont.tahoma_7_grey);
-					scrollInfo.setStyle(itemDetails.itemOption.Length, mFont.tahoma_7_green.getHeight() + itemDetails.itemOption.Length + descriptionLines.Count, xInfo6 + 5, yInfo6 + 40, (wInfo6 - 10) / 2, hInfo6 - 80, true, 1);
+					// description lines drawn. The range is in paintItemDetails' 12-pixel rows: the
+					// quantity, the options, the divider, then the description lines.
+					List<string> descriptionLines = BreakStringIntoLines(itemDetails.template.description, bgSize.getWidth() / 2 - 12, mFont.tahoma_7_grey);
+					scrollInfo.setStyle(itemDetails.itemOption.Length + 2 + (descriptionLines.Count * mFont.tahoma_7_grey.getHeight() + 11) / 12, 12, xInfo6 + 5, yInfo6 + 40, (wInfo6 - 10) / 2, hInfo6 - 80, true, 1);
 				}
 			}
 			catch
@@ -548,7 +549,7 @@ namespace IXVETOR
 				int yInfo6 = yInfo5 + 8;
 
 				scrollTab = new Scroll();
-				scrollTab.setStyle(visibleTabCount, (indexBag[0].getHeight() + 5) * visibleTabCount, xInfo6, yInfo6 - (indexBag[0].getHeight() / 2), indexBag[0].getWidth(), (indexBag[0].getHeight() + 3) * 8, true, visibleTabCount);
+				scrollTab.setStyle(visibleTabCount, (indexBag[0].getHeight() + 2) * visibleTabCount, xInfo6, yInfo6 - (indexBag[0].getHeight() / 2), indexBag[0].getWidth(), (indexBag[0].getHeight() + 3) * 8, true, visibleTabCount);
 				GameCanvas.clearAllPointerEvent();
 			}
 			catch
@@ -611,6 +612,8 @@ namespace IXVETOR
 
 				g.reset();
 				int xbag, ybag, xListx, tam, xListx1, yListx1, wListx, hListx;
+				// A click inside an open overlay is the overlay's, not the tab's or cell's beneath it.
+				bool isInOverlay = (isItemInfo || isShowInfo) && GameCanvas.isPointerHoldIn(xScroll + (indexBag[0].getWidth() / 2) - imgChamhoi.getWidth() / 2, yScroll - imgChamhoi.getHeight() - 25, bgSize.getWidth() / 2, bgSize.getHeight() - 30);
 				// visibleTabIndex sets the drawing slot, so hidden entries leave no gap. currIndex
 				// keeps the array index i2.
 				if (GetVisibleTabCount() > 0)
@@ -630,7 +633,7 @@ namespace IXVETOR
 
 						// The second test against the whole tab viewport stops a tab that is
 						// scrolled out of the clip from taking clicks.
-						if ((GameCanvas.isPointerHoldIn(xScroll, (yScroll) + ((indexBag[0].getHeight() + 2) * visibleTabIndex) - cmytScroll, indexBag[0].getWidth(), indexBag[0].getHeight()) && GameCanvas.isPointerHoldIn(xScroll, yScroll, wScroll, hScroll)) && GameCanvas.isPointerJustRelease && GameCanvas.isPointerClick)
+						if ((GameCanvas.isPointerHoldIn(xScroll, (yScroll) + ((indexBag[0].getHeight() + 2) * visibleTabIndex) - cmytScroll, indexBag[0].getWidth(), indexBag[0].getHeight()) && GameCanvas.isPointerHoldIn(xScroll, yScroll, wScroll, hScroll)) && GameCanvas.isPointerJustRelease && GameCanvas.isPointerClick && !isInOverlay)
 						{
 							// Clicking the tab that is already selected only consumes the click. A
 							// new tab drops the open item and rebuilds the scrolls from the top.
@@ -729,7 +732,7 @@ namespace IXVETOR
 										// Opening a cell stores that item and builds scrollInfo at
 										// once, so the detail overlay can scroll on the next
 										// update.
-										if (GameCanvas.isPointerHoldIn(cellsBag[indexBag].x - cmxScroll, cellsBag[indexBag].y - cmylsScroll, btnItem.getWidth(), btnItem.getHeight()) && GameCanvas.isPointerHoldIn(xListx1, yListx1, xListx, hListx) && GameCanvas.isPointerJustRelease && GameCanvas.isPointerClick)
+										if (GameCanvas.isPointerHoldIn(cellsBag[indexBag].x - cmxScroll, cellsBag[indexBag].y - cmylsScroll, btnItem.getWidth(), btnItem.getHeight()) && GameCanvas.isPointerHoldIn(xListx1, yListx1, xListx, hListx) && GameCanvas.isPointerJustRelease && GameCanvas.isPointerClick && !isInOverlay)
 										{
 											itemDetails = templates[indexBag];
 											isItemInfo = true;
@@ -758,10 +761,10 @@ namespace IXVETOR
 							g.translate(0, -cmylsScroll);
 							mFont.tahoma_7b_white.drawString(g, PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[i].info, xbag, (ybag - mFont.tahoma_7b_white.getHeight() - 3) + ((imgKhungItem.getHeight() + 5) * (i)), 0);
 
-							// For action other than 2 the button reads as a claim. active_phucloi
-							// is indexed by the tier's Id, not by its row, and a nonzero value
-							// means taken.
-							if (PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[i].active == 0 && PhucLoiList.arrPhucLoi[currIndex].action != 2)
+							// For actions other than 2 and 3 the button reads as a claim.
+							// active_phucloi is indexed by the tier's Id, not by its row, and a
+							// nonzero value means taken.
+							if (PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[i].active == 0 && PhucLoiList.arrPhucLoi[currIndex].action != 2 && PhucLoiList.arrPhucLoi[currIndex].action != 3)
 							{
 								if (Char.myCharz().active_phucloi[PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[i].Id] == 0)
 								{
@@ -910,7 +913,7 @@ namespace IXVETOR
 					mFont.tahoma_7b_red.drawString(g, "Số Lượng: " + itemDetails.quantity, x + 6, y + 41, 0);
 				}
 
-				if (itemDetails.itemOption.Length != 0)
+				if (itemDetails.itemOption != null && itemDetails.itemOption.Length != 0)
 				{
 					int i7 = y + 53;
 					for (int j = 0; j < itemDetails.itemOption.Length; j++)

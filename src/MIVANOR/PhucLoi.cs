@@ -461,10 +461,10 @@ public class PhucLoi : IActionListener
 			scrollInfo.clear();
 			if (itemDetails != null && itemDetails.itemOption != null)
 			{
-				// The description is wrapped here only to count its lines, and that count enlarges
-				// the per-entry size passed to setStyle.
-				List<string> list = BreakStringIntoLines(itemDetails.template.description, num21 - 12, mFont.tahoma_7_grey);
-				scrollInfo.setStyle(itemDetails.itemOption.Length, mFont.tahoma_7_green.getHeight() + itemDetails.itemOption.Length + list.Count, num19 + 5, num20 + 40, (num21 - 10) / 2, num22 - 80, isVertical: true, 1);
+				// The description is wrapped as paintItemDetails wraps it, and the range is in its
+				// 12-pixel rows: the quantity, the options, the divider, then the description lines.
+				List<string> list = BreakStringIntoLines(itemDetails.template.description, bgSize.getWidth() / 2 - 12, mFont.tahoma_7_grey);
+				scrollInfo.setStyle(itemDetails.itemOption.Length + 2 + (list.Count * mFont.tahoma_7_grey.getHeight() + 11) / 12, 12, num19 + 5, num20 + 40, (num21 - 10) / 2, num22 - 80, isVertical: true, 1);
 			}
 		}
 		catch
@@ -575,7 +575,7 @@ public class PhucLoi : IActionListener
 			int y4 = num16 + 8;
 			_ = num17 / 2;
 			scrollTab = new Scroll();
-			scrollTab.setStyle(visibleTabCount, (indexBag[0].getHeight() + 5) * visibleTabCount, x4, y4 - indexBag[0].getHeight() / 2, indexBag[0].getWidth(), (indexBag[0].getHeight() + 3) * 8, isVertical: true, visibleTabCount);
+			scrollTab.setStyle(visibleTabCount, (indexBag[0].getHeight() + 2) * visibleTabCount, x4, y4 - indexBag[0].getHeight() / 2, indexBag[0].getWidth(), (indexBag[0].getHeight() + 3) * 8, isVertical: true, visibleTabCount);
 			GameCanvas.clearAllPointerEvent();
 		}
 		catch
@@ -633,6 +633,8 @@ public class PhucLoi : IActionListener
 			int num11 = indexBag[0].getWidth() + 2;
 			int h = bgSize.getHeight() - num10 + Y - imgKhungItem.getHeight() / 2;
 			g.reset();
+			// A click inside an open popup is the popup's, not the tab's or cell's beneath it.
+			bool isInOverlay = (isItemInfo || isShowInfo) && GameCanvas.isPointerHoldIn(num9 + indexBag[0].getWidth() / 2 - imgChamhoi.getWidth() / 2, num10 - imgChamhoi.getHeight() - 25, bgSize.getWidth() / 2, bgSize.getHeight() - 30);
 			if (GetVisibleTabCount() > 0)
 			{
 				// Counts drawn tabs so hidden entries leave no gap, while i stays the array index
@@ -650,7 +652,7 @@ public class PhucLoi : IActionListener
 						g.translate(0, -num5);
 						g.drawImage(currIndex == i ? indexBag[1] : indexBag[0], num9, num10 + (indexBag[0].getHeight() + 2) * num12);
 						mFont.tahoma_7b_dark.drawString(g, PhucLoiList.arrPhucLoi[i].TabName, num9 + indexBag[0].getWidth() / 2, num10 + 5 + (indexBag[0].getHeight() + 2) * num12, mGraphics.VCENTER | mGraphics.HCENTER);
-						if (GameCanvas.isPointerHoldIn(num9, num10 + (indexBag[0].getHeight() + 2) * num12 - num5, indexBag[0].getWidth(), indexBag[0].getHeight()) && GameCanvas.isPointerHoldIn(num9, num10, num11, h) && GameCanvas.isPointerJustRelease && GameCanvas.isPointerClick)
+						if (GameCanvas.isPointerHoldIn(num9, num10 + (indexBag[0].getHeight() + 2) * num12 - num5, indexBag[0].getWidth(), indexBag[0].getHeight()) && GameCanvas.isPointerHoldIn(num9, num10, num11, h) && GameCanvas.isPointerJustRelease && GameCanvas.isPointerClick && !isInOverlay)
 						{
 							// Clicking the selected tab only consumes the click. Switching clears
 							// the popups and rebuilds the scrolls from the top.
@@ -741,7 +743,7 @@ public class PhucLoi : IActionListener
 							// Every cell passes 6 as the level, which GetColor_Item_Upgrade maps
 							// to colour code 4.
 							paintOptSlotItem(g, arrItemPhucLoi[num21].template.type, 6, ex, ey, btnItem.getWidth(), btnItem.getHeight());
-							if (GameCanvas.isPointerHoldIn(cellsBag[num21].x - num7, cellsBag[num21].y - num6, btnItem.getWidth(), btnItem.getHeight()) && GameCanvas.isPointerHoldIn(num14, num15, num20, num17) && GameCanvas.isPointerJustRelease && GameCanvas.isPointerClick)
+							if (GameCanvas.isPointerHoldIn(cellsBag[num21].x - num7, cellsBag[num21].y - num6, btnItem.getWidth(), btnItem.getHeight()) && GameCanvas.isPointerHoldIn(num14, num15, num20, num17) && GameCanvas.isPointerJustRelease && GameCanvas.isPointerClick && !isInOverlay)
 							{
 								// Selecting an item opens its popup and rebuilds scrollInfo for
 								// that item's options and description.
@@ -768,12 +770,12 @@ public class PhucLoi : IActionListener
 						g.setClip(num14, num25, num16, num23);
 						g.translate(0, -num6);
 						mFont.tahoma_7b_white.drawString(g, PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[m].info, num18, num19 - mFont.tahoma_7b_white.getHeight() - 3 + (imgKhungItem.getHeight() + 5) * m, 0);
-						// For templates with active 0, tabs with action 2 get a buy label and tabs
-						// with any other action a claim label. Once the player's active_phucloi
+						// For templates with active 0, tabs with action 2 or 3 get a buy label and
+						// tabs with any other action a claim label. Once the player's active_phucloi
 						// entry for the template Id is non-zero, a stamp replaces the label.
 						// Templates with non-zero active fall to the last branch and always show a
 						// buy label.
-						if (PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[m].active == 0 && PhucLoiList.arrPhucLoi[currIndex].action != 2)
+						if (PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[m].active == 0 && PhucLoiList.arrPhucLoi[currIndex].action != 2 && PhucLoiList.arrPhucLoi[currIndex].action != 3)
 						{
 							// active_phucloi is indexed by template Id, while count_phucloi is
 							// indexed by tab. A count of 500 against a max_count of 300 selects
@@ -915,7 +917,7 @@ public class PhucLoi : IActionListener
 			// Options whose template id is 107 or 102 are not listed, and each listed option takes
 			// 12 pixels. The divider and description appear only when the item has at least one
 			// option.
-			if (itemDetails.itemOption.Length != 0)
+			if (itemDetails.itemOption != null && itemDetails.itemOption.Length != 0)
 			{
 				int num3 = y + 53;
 				for (int k = 0; k < itemDetails.itemOption.Length; k++)
@@ -1016,8 +1018,8 @@ public class PhucLoi : IActionListener
 			{
 				return;
 			}
-			g.fillRect(x, y, w, h, 10);
 			g.setColor(2233091, 1f);
+			g.fillRect(x, y, w, h, 10);
 			g.setColor(Color.white);
 			g.fillRect(x + 1, y + 1, w - 2, h - 2, 10);
 			g.drawImage(imgX, x + w - 5 - imgX.getWidth(), y + 3, 0);
