@@ -573,7 +573,6 @@ public class PhucLoi : IActionListener
 			int num18 = num14 - 2;
 			int x4 = num15 + 4;
 			int y4 = num16 + 8;
-			_ = num17 / 2;
 			scrollTab = new Scroll();
 			scrollTab.setStyle(visibleTabCount, (indexBag[0].getHeight() + 2) * visibleTabCount, x4, y4 - indexBag[0].getHeight() / 2, indexBag[0].getWidth(), (indexBag[0].getHeight() + 3) * 8, isVertical: true, visibleTabCount);
 			GameCanvas.clearAllPointerEvent();
@@ -707,7 +706,6 @@ public class PhucLoi : IActionListener
 				int num18 = num9 + num11 + 15;
 				int num19 = num10 + 15;
 				int num20 = imgKhungItem.getWidth() - imgDaNhan.getWidth() * 2 + btnItem.getWidth();
-				_ = imgKhungItem.getHeight();
 				for (int k = 0; k < PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates.Length; k++)
 				{
 					if (PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[k] == null || PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[k].arrItemPhucLoi == null)
@@ -739,7 +737,7 @@ public class PhucLoi : IActionListener
 							{
 								SmallImage.drawSmallImage(g, iconID, ex + btnItem.getWidth() / 2, ey + btnItem.getHeight() / 2, 0, mGraphics.VCENTER | mGraphics.HCENTER);
 							}
-							mFont.tahoma_7_yellow.drawString(g, arrItemPhucLoi[num21].quantity.ToString() ?? "", ex + btnItem.getWidth() / 2 + 2, ey + btnItem.getHeight() / 2 + 2, mGraphics.VCENTER | mGraphics.HCENTER, mFont.tahoma_7b_dark);
+							mFont.tahoma_7_yellow.drawString(g, arrItemPhucLoi[num21].quantity.ToString(), ex + btnItem.getWidth() / 2 + 2, ey + btnItem.getHeight() / 2 + 2, mGraphics.VCENTER | mGraphics.HCENTER, mFont.tahoma_7b_dark);
 							// Every cell passes 6 as the level, which GetColor_Item_Upgrade maps
 							// to colour code 4.
 							paintOptSlotItem(g, arrItemPhucLoi[num21].template.type, 6, ex, ey, btnItem.getWidth(), btnItem.getHeight());
@@ -873,7 +871,7 @@ public class PhucLoi : IActionListener
 			}
 			int num = ((scrollInfo != null) ? scrollInfo.cmy : 0);
 			int num2 = ((scrollInfo != null) ? scrollInfo.cmx : 0);
-			g.setColor(16777215);
+			g.setColor(0xFFFFFF);
 			g.fillRect(x, y, w, h, 10);
 			SmallImage.drawSmallImage(g, itemDetails.template.iconID, x + 3, y + 3, 0, 0);
 			g.drawImage(imgX, x + w - 5 - imgX.getWidth(), y + 3, 0);
@@ -972,8 +970,8 @@ public class PhucLoi : IActionListener
 				string text2 = array2[j];
 				// Only piece 0 of a word can need a joining space, because any later piece follows
 				// a forced break that emptied the builder.
-				string val = ((stringBuilder.Length == 0) ? text2 : (stringBuilder?.ToString() + " " + text2));
-				if ((float)font.getWidth(val) <= (float)maxWidth)
+				string val = stringBuilder.Length == 0 ? text2 : stringBuilder + " " + text2;
+				if (font.getWidth(val) <= maxWidth)
 				{
 					if (stringBuilder.Length > 0 && j == 0)
 					{
@@ -1018,7 +1016,7 @@ public class PhucLoi : IActionListener
 			{
 				return;
 			}
-			g.setColor(2233091, 1f);
+			g.setColor(0x221303, 1f);
 			g.fillRect(x, y, w, h, 10);
 			g.setColor(Color.white);
 			g.fillRect(x + 1, y + 1, w - 2, h - 2, 10);
