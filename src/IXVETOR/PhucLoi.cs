@@ -692,7 +692,6 @@ namespace IXVETOR
 					xbag = xScroll + wScroll + 15;
 					ybag = yScroll + 15;
 					xListx = imgKhungItem.getWidth() - imgDaNhan.getWidth() * 2 + btnItem.getWidth();
-					tam = imgKhungItem.getHeight();
 					// The clip width xListx stops short of the button column, so item cells
 					// scrolled sideways never cover the buttons.
 					for (int i = 0; i < PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates.Length; i++)
@@ -712,29 +711,26 @@ namespace IXVETOR
 								{
 									int xBag = xbag + j * (btnItem.getWidth() + 5);
 									int yBag = ybag + ((imgKhungItem.getHeight() + 5) * (i));
-									// This local int hides the indexBag image array for the rest
-									// of the loop body.
-									int indexBag = j;
-									cellsBag[indexBag] = new Cell(xBag, yBag);
-									cellsBag[indexBag].paint(g);
+									cellsBag[j] = new Cell(xBag, yBag);
+									cellsBag[j].paint(g);
 
 									Item[] templates = PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[i].arrItemPhucLoi;
-									if (templates != null && indexBag < templates.Length && templates[indexBag] != null)
+									if (templates != null && j < templates.Length && templates[j] != null)
 									{
-										int moneyIcon = templates[indexBag].template.iconID;
+										int moneyIcon = templates[j].template.iconID;
 										if (moneyIcon >= 0 && SmallImage.imgNew != null && moneyIcon < SmallImage.imgNew.Length)
 										{
 											SmallImage.drawSmallImage(g, moneyIcon, xBag + btnItem.getWidth() / 2, yBag + btnItem.getHeight() / 2, 0, mGraphics.VCENTER | mGraphics.HCENTER);
 										}
-										mFont.tahoma_7_yellow.drawString(g, "" + templates[indexBag].quantity, xBag + btnItem.getWidth() / 2 + 2, yBag + btnItem.getHeight() / 2 + 2, mGraphics.VCENTER | mGraphics.HCENTER, mFont.tahoma_7b_dark);
-										paintOptSlotItem(g, templates[indexBag].template.type, 6, xBag, yBag, btnItem.getWidth(), btnItem.getHeight());
+										mFont.tahoma_7_yellow.drawString(g, "" + templates[j].quantity, xBag + btnItem.getWidth() / 2 + 2, yBag + btnItem.getHeight() / 2 + 2, mGraphics.VCENTER | mGraphics.HCENTER, mFont.tahoma_7b_dark);
+										paintOptSlotItem(g, templates[j].template.type, 6, xBag, yBag, btnItem.getWidth(), btnItem.getHeight());
 
 										// Opening a cell stores that item and builds scrollInfo at
 										// once, so the detail overlay can scroll on the next
 										// update.
-										if (GameCanvas.isPointerHoldIn(cellsBag[indexBag].x - cmxScroll, cellsBag[indexBag].y - cmylsScroll, btnItem.getWidth(), btnItem.getHeight()) && GameCanvas.isPointerHoldIn(xListx1, yListx1, xListx, hListx) && GameCanvas.isPointerJustRelease && GameCanvas.isPointerClick && !isInOverlay)
+										if (GameCanvas.isPointerHoldIn(cellsBag[j].x - cmxScroll, cellsBag[j].y - cmylsScroll, btnItem.getWidth(), btnItem.getHeight()) && GameCanvas.isPointerHoldIn(xListx1, yListx1, xListx, hListx) && GameCanvas.isPointerJustRelease && GameCanvas.isPointerClick && !isInOverlay)
 										{
-											itemDetails = templates[indexBag];
+											itemDetails = templates[j];
 											isItemInfo = true;
 											InitScrollInfo();
 											GameCanvas.clearAllPointerEvent();
@@ -785,8 +781,7 @@ namespace IXVETOR
 								// imgDaMua instead of imgDaNhan.
 								if (Char.myCharz().active_phucloi[PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[i].Id] == 0)
 								{
-									Image imgx = Char.myCharz().count_phucloi[currIndex] >= PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[i].max_count ? nutnhan[0] : nutnhan[1];
-									g.drawImage(imgx, xxArrResult, (yyArrResult) + 15 + ((imgKhungItem.getHeight() + 5) * (i)));
+									g.drawImage(Char.myCharz().count_phucloi[currIndex] >= PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[i].max_count ? nutnhan[0] : nutnhan[1], xxArrResult, (yyArrResult) + 15 + ((imgKhungItem.getHeight() + 5) * (i)));
 									mFont.tahoma_7b_dark.drawString(g, "Mua", xxArrResult + nutnhan[0].getWidth() / 2, (yyArrResult) + 15 + nutnhan[1].getHeight() / 3 + ((imgKhungItem.getHeight() + 5) * (i)), mGraphics.VCENTER | mGraphics.HCENTER);
 								}
 								else
@@ -1070,8 +1065,7 @@ namespace IXVETOR
 				return;
 			}
 			sbyte color = GetColor_Item_Upgrade(param);
-			int cv = param;
-			Panel.paintUpgradeEffect(x, y, w, h, cv, color, g);
+			Panel.paintUpgradeEffect(x, y, w, h, param, color, g);
 		}
 
 		/// <summary>

@@ -724,28 +724,27 @@ public class PhucLoi : IActionListener
 					{
 						int ex = num18 + l * (btnItem.getWidth() + 5);
 						int ey = num19 + (imgKhungItem.getHeight() + 5) * k;
-						int num21 = l;
-						cellsBag[num21] = new Cell(ex, ey);
-						cellsBag[num21].paint(g);
+						cellsBag[l] = new Cell(ex, ey);
+						cellsBag[l].paint(g);
 						Item[] arrItemPhucLoi = PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[k].arrItemPhucLoi;
 						// Slot frames always draw. The icon, quantity and effect draw only for an
 						// existing item, and icon IDs outside SmallImage.imgNew are skipped.
-						if (arrItemPhucLoi != null && num21 < arrItemPhucLoi.Length && arrItemPhucLoi[num21] != null)
+						if (arrItemPhucLoi != null && l < arrItemPhucLoi.Length && arrItemPhucLoi[l] != null)
 						{
-							int iconID = arrItemPhucLoi[num21].template.iconID;
+							int iconID = arrItemPhucLoi[l].template.iconID;
 							if (iconID >= 0 && SmallImage.imgNew != null && iconID < SmallImage.imgNew.Length)
 							{
 								SmallImage.drawSmallImage(g, iconID, ex + btnItem.getWidth() / 2, ey + btnItem.getHeight() / 2, 0, mGraphics.VCENTER | mGraphics.HCENTER);
 							}
-							mFont.tahoma_7_yellow.drawString(g, arrItemPhucLoi[num21].quantity.ToString(), ex + btnItem.getWidth() / 2 + 2, ey + btnItem.getHeight() / 2 + 2, mGraphics.VCENTER | mGraphics.HCENTER, mFont.tahoma_7b_dark);
+							mFont.tahoma_7_yellow.drawString(g, arrItemPhucLoi[l].quantity.ToString(), ex + btnItem.getWidth() / 2 + 2, ey + btnItem.getHeight() / 2 + 2, mGraphics.VCENTER | mGraphics.HCENTER, mFont.tahoma_7b_dark);
 							// Every cell passes 6 as the level, which GetColor_Item_Upgrade maps
 							// to colour code 4.
-							paintOptSlotItem(g, arrItemPhucLoi[num21].template.type, 6, ex, ey, btnItem.getWidth(), btnItem.getHeight());
-							if (GameCanvas.isPointerHoldIn(cellsBag[num21].x - num7, cellsBag[num21].y - num6, btnItem.getWidth(), btnItem.getHeight()) && GameCanvas.isPointerHoldIn(num14, num15, num20, num17) && GameCanvas.isPointerJustRelease && GameCanvas.isPointerClick && !isInOverlay)
+							paintOptSlotItem(g, arrItemPhucLoi[l].template.type, 6, ex, ey, btnItem.getWidth(), btnItem.getHeight());
+							if (GameCanvas.isPointerHoldIn(cellsBag[l].x - num7, cellsBag[l].y - num6, btnItem.getWidth(), btnItem.getHeight()) && GameCanvas.isPointerHoldIn(num14, num15, num20, num17) && GameCanvas.isPointerJustRelease && GameCanvas.isPointerClick && !isInOverlay)
 							{
 								// Selecting an item opens its popup and rebuilds scrollInfo for
 								// that item's options and description.
-								itemDetails = arrItemPhucLoi[num21];
+								itemDetails = arrItemPhucLoi[l];
 								isItemInfo = true;
 								InitScrollInfo();
 								GameCanvas.clearAllPointerEvent();
@@ -793,8 +792,7 @@ public class PhucLoi : IActionListener
 						{
 							if (Char.myCharz().active_phucloi[PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[m].Id] == 0)
 							{
-								Image image = ((Char.myCharz().count_phucloi[currIndex] >= PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[m].max_count) ? nutnhan[0] : nutnhan[1]);
-								g.drawImage(image, num24, num25 + 15 + (imgKhungItem.getHeight() + 5) * m);
+								g.drawImage((Char.myCharz().count_phucloi[currIndex] >= PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[m].max_count) ? nutnhan[0] : nutnhan[1], num24, num25 + 15 + (imgKhungItem.getHeight() + 5) * m);
 								mFont.tahoma_7b_dark.drawString(g, "Mua", num24 + nutnhan[0].getWidth() / 2, num25 + 15 + nutnhan[1].getHeight() / 3 + (imgKhungItem.getHeight() + 5) * m, mGraphics.VCENTER | mGraphics.HCENTER);
 							}
 							else
@@ -1060,8 +1058,7 @@ public class PhucLoi : IActionListener
 			return;
 		}
 		sbyte colorFrame = GetColor_Item_Upgrade(param);
-		int num = param;
-		Panel.paintUpgradeEffect(x, y, w, h, num, colorFrame, g);
+		Panel.paintUpgradeEffect(x, y, w, h, param, colorFrame, g);
 	}
 
 	/// <summary>
