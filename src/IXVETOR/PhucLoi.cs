@@ -575,13 +575,13 @@ namespace IXVETOR
 				int x = X;
 				int y = Y;
 				g.drawImage(bgSize, x, y, 0);
-				int xok1 = x + bgSize.getWidth() - imgX.getWidth();
-				int yok1 = y + (imgX.getWidth() / 2);
-				g.drawImage(imgX, xok1, yok1, 0);
+				int xClose = x + bgSize.getWidth() - imgX.getWidth();
+				int yClose = y + (imgX.getWidth() / 2);
+				g.drawImage(imgX, xClose, yClose, 0);
 
 				// Closing also clears both overlays and the selected item, so the next opening
 				// starts with no overlay.
-				if ((GameCanvas.isPointerHoldIn(xok1, yok1, imgX.getWidth(), imgX.getHeight()) && GameCanvas.isPointerJustRelease && GameCanvas.isPointerClick))
+				if ((GameCanvas.isPointerHoldIn(xClose, yClose, imgX.getWidth(), imgX.getHeight()) && GameCanvas.isPointerJustRelease && GameCanvas.isPointerClick))
 				{
 					itemDetails = null;
 					isItemInfo = false;
@@ -611,7 +611,7 @@ namespace IXVETOR
 				int hScroll = bgSize.getHeight() - yScroll + Y - (imgKhungItem.getHeight() / 2);
 
 				g.reset();
-				int xbag, ybag, xListx, tam, xListx1, yListx1, wListx, hListx;
+				int xbag, ybag, wbag, xProgress, xListx1, yListx1, wListx, hListx;
 				// A click inside an open overlay is the overlay's, not the tab's or cell's beneath it.
 				bool isInOverlay = (isItemInfo || isShowInfo) && GameCanvas.isPointerHoldIn(xScroll + (indexBag[0].getWidth() / 2) - imgChamhoi.getWidth() / 2, yScroll - imgChamhoi.getHeight() - 25, bgSize.getWidth() / 2, bgSize.getHeight() - 30);
 				// visibleTabIndex sets the drawing slot, so hidden entries leave no gap. currIndex
@@ -658,18 +658,18 @@ namespace IXVETOR
 				}
 
 				g.reset();
-				tam = xScroll + wScroll + 10 + (imgKhungItem.getWidth() / 2);
+				xProgress = xScroll + wScroll + 10 + (imgKhungItem.getWidth() / 2);
 				yListx1 = yScroll - mFont.tahoma_7b_dark.getHeight() - 7;
 
 				// Only the label differs for action 2. Both show count_phucloi at the category's
 				// array index, formatted by getMoneys, followed by the category's tichLuy text.
 				if (PhucLoiList.arrPhucLoi[currIndex].action == 2)
 				{
-					mFont.tahoma_7b_red.drawString(g, "Tổng : " + NinjaUtil.getMoneys(Char.myCharz().count_phucloi[currIndex]) + " " + PhucLoiList.arrPhucLoi[currIndex].tichLuy, tam, yListx1, mGraphics.VCENTER | mGraphics.HCENTER);
+					mFont.tahoma_7b_red.drawString(g, "Tổng : " + NinjaUtil.getMoneys(Char.myCharz().count_phucloi[currIndex]) + " " + PhucLoiList.arrPhucLoi[currIndex].tichLuy, xProgress, yListx1, mGraphics.VCENTER | mGraphics.HCENTER);
 				}
 				else
 				{
-					mFont.tahoma_7b_red.drawString(g, "Tích lũy: " + NinjaUtil.getMoneys(Char.myCharz().count_phucloi[currIndex]) + " " + PhucLoiList.arrPhucLoi[currIndex].tichLuy, tam, yListx1, mGraphics.VCENTER | mGraphics.HCENTER);
+					mFont.tahoma_7b_red.drawString(g, "Tích lũy: " + NinjaUtil.getMoneys(Char.myCharz().count_phucloi[currIndex]) + " " + PhucLoiList.arrPhucLoi[currIndex].tichLuy, xProgress, yListx1, mGraphics.VCENTER | mGraphics.HCENTER);
 				}
 
 				xListx1 = xScroll + wScroll + 10;
@@ -691,8 +691,8 @@ namespace IXVETOR
 
 					xbag = xScroll + wScroll + 15;
 					ybag = yScroll + 15;
-					xListx = imgKhungItem.getWidth() - imgDaNhan.getWidth() * 2 + btnItem.getWidth();
-					// The clip width xListx stops short of the button column, so item cells
+					wbag = imgKhungItem.getWidth() - imgDaNhan.getWidth() * 2 + btnItem.getWidth();
+					// The clip width wbag stops short of the button column, so item cells
 					// scrolled sideways never cover the buttons.
 					for (int i = 0; i < PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates.Length; i++)
 					{
@@ -701,7 +701,7 @@ namespace IXVETOR
 							if (PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[i].arrItemPhucLoi != null)
 							{
 								numCol2 = PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[i].arrItemPhucLoi.Length;
-								g.setClip(xListx1, yListx1, xListx, hListx);
+								g.setClip(xListx1, yListx1, wbag, hListx);
 								cellsBag = new Cell[numCol2];
 								g.translate(0, -cmylsScroll);
 								// The tier scroll and the item scroll both shift the cells
@@ -714,23 +714,23 @@ namespace IXVETOR
 									cellsBag[j] = new Cell(xBag, yBag);
 									cellsBag[j].paint(g);
 
-									Item[] templates = PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[i].arrItemPhucLoi;
-									if (templates != null && j < templates.Length && templates[j] != null)
+									Item[] arrItemPhucLoi = PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[i].arrItemPhucLoi;
+									if (arrItemPhucLoi != null && j < arrItemPhucLoi.Length && arrItemPhucLoi[j] != null)
 									{
-										int moneyIcon = templates[j].template.iconID;
-										if (moneyIcon >= 0 && SmallImage.imgNew != null && moneyIcon < SmallImage.imgNew.Length)
+										int iconID = arrItemPhucLoi[j].template.iconID;
+										if (iconID >= 0 && SmallImage.imgNew != null && iconID < SmallImage.imgNew.Length)
 										{
-											SmallImage.drawSmallImage(g, moneyIcon, xBag + btnItem.getWidth() / 2, yBag + btnItem.getHeight() / 2, 0, mGraphics.VCENTER | mGraphics.HCENTER);
+											SmallImage.drawSmallImage(g, iconID, xBag + btnItem.getWidth() / 2, yBag + btnItem.getHeight() / 2, 0, mGraphics.VCENTER | mGraphics.HCENTER);
 										}
-										mFont.tahoma_7_yellow.drawString(g, "" + templates[j].quantity, xBag + btnItem.getWidth() / 2 + 2, yBag + btnItem.getHeight() / 2 + 2, mGraphics.VCENTER | mGraphics.HCENTER, mFont.tahoma_7b_dark);
-										paintOptSlotItem(g, templates[j].template.type, 6, xBag, yBag, btnItem.getWidth(), btnItem.getHeight());
+										mFont.tahoma_7_yellow.drawString(g, "" + arrItemPhucLoi[j].quantity, xBag + btnItem.getWidth() / 2 + 2, yBag + btnItem.getHeight() / 2 + 2, mGraphics.VCENTER | mGraphics.HCENTER, mFont.tahoma_7b_dark);
+										paintOptSlotItem(g, arrItemPhucLoi[j].template.type, 6, xBag, yBag, btnItem.getWidth(), btnItem.getHeight());
 
 										// Opening a cell stores that item and builds scrollInfo at
 										// once, so the detail overlay can scroll on the next
 										// update.
-										if (GameCanvas.isPointerHoldIn(cellsBag[j].x - cmxScroll, cellsBag[j].y - cmylsScroll, btnItem.getWidth(), btnItem.getHeight()) && GameCanvas.isPointerHoldIn(xListx1, yListx1, xListx, hListx) && GameCanvas.isPointerJustRelease && GameCanvas.isPointerClick && !isInOverlay)
+										if (GameCanvas.isPointerHoldIn(cellsBag[j].x - cmxScroll, cellsBag[j].y - cmylsScroll, btnItem.getWidth(), btnItem.getHeight()) && GameCanvas.isPointerHoldIn(xListx1, yListx1, wbag, hListx) && GameCanvas.isPointerJustRelease && GameCanvas.isPointerClick && !isInOverlay)
 										{
-											itemDetails = templates[j];
+											itemDetails = arrItemPhucLoi[j];
 											isItemInfo = true;
 											InitScrollInfo();
 											GameCanvas.clearAllPointerEvent();
@@ -863,8 +863,8 @@ namespace IXVETOR
 					return;
 				}
 
-				int k5 = (scrollInfo != null) ? scrollInfo.cmy : 0;
-				int k6 = (scrollInfo != null) ? scrollInfo.cmx : 0;
+				int cmyInfo = (scrollInfo != null) ? scrollInfo.cmy : 0;
+				int cmxInfo = (scrollInfo != null) ? scrollInfo.cmx : 0;
 
 				g.setColor(0xFFFFFF);
 				g.fillRect(x, y, w, h, 10);
@@ -900,8 +900,8 @@ namespace IXVETOR
 				g.fillRect(x + w - 6, y + 40, 4, h - 80, 10);
 				g.setColor(Color.white);
 				// The white thumb moves down one pixel for each pixel of cmy.
-				g.fillRect(x + w - 6, y + 41 + k5, 2, 20, 10);
-				g.translate(k6, -k5);
+				g.fillRect(x + w - 6, y + 41 + cmyInfo, 2, 20, 10);
+				g.translate(cmxInfo, -cmyInfo);
 				// Quantity is shown only when above zero.
 				if (itemDetails.quantity > 0)
 				{
@@ -910,23 +910,23 @@ namespace IXVETOR
 
 				if (itemDetails.itemOption != null && itemDetails.itemOption.Length != 0)
 				{
-					int i7 = y + 53;
+					int yLine = y + 53;
 					for (int j = 0; j < itemDetails.itemOption.Length; j++)
 					{
 						// Options with ids 107 and 102 are not listed.
 						if (itemDetails.itemOption[j].optionTemplate.id != 107 && itemDetails.itemOption[j].optionTemplate.id != 102)
 						{
-							mFont.tahoma_7b_green.drawString(g, itemDetails.itemOption[j].getOptionString(), x + 6, i7, 0);
-							i7 += 12;
+							mFont.tahoma_7b_green.drawString(g, itemDetails.itemOption[j].getOptionString(), x + 6, yLine, 0);
+							yLine += 12;
 						}
 					}
-					mFont.tahoma_7_grey.drawString(g, "-------", x + 6, i7, 0);
-					i7 += 12;
+					mFont.tahoma_7_grey.drawString(g, "-------", x + 6, yLine, 0);
+					yLine += 12;
 					List<string> descriptionLines = BreakStringIntoLines(itemDetails.template.description, w - 12, mFont.tahoma_7_grey);
 					int lineHeight = mFont.tahoma_7_grey.getHeight();
 					for (int i = 0; i < descriptionLines.Count; i++)
 					{
-						mFont.tahoma_7_grey.drawString(g, descriptionLines[i], x + 6, i7 + (i * lineHeight), 0);
+						mFont.tahoma_7_grey.drawString(g, descriptionLines[i], x + 6, yLine + (i * lineHeight), 0);
 					}
 				}
 				g.reset();
