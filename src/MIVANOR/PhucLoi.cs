@@ -388,29 +388,29 @@ public class PhucLoi : IActionListener
 				return;
 			}
 			Length = 0;
-			for (int num = 0; num < PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates.Length; num++)
+			for (int t = 0; t < PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates.Length; t++)
 			{
-				if (PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[num] != null && PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[num].arrItemPhucLoi != null)
+				if (PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[t] != null && PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[t].arrItemPhucLoi != null)
 				{
-					int num2 = PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[num].arrItemPhucLoi.Length;
-					if (num2 > Length)
+					int current = PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[t].arrItemPhucLoi.Length;
+					if (current > Length)
 					{
-						Length = num2;
+						Length = current;
 					}
 				}
 			}
-			// These offsets equal Paint's num9 + num11 + 15 and num10 + 15 for the first cell. The
-			// width matches Paint's num20, so the scroll area lines up with the drawn cells and
-			// both places must change together.
-			int x = X + 23;
-			int num3 = Y + 60;
-			int num4 = indexBag[0].getWidth() + 2;
-			int x2 = x + num4 + 15;
-			int num5 = num3 + 15;
-			int num6 = imgKhungItem.getWidth() - imgDaNhan.getWidth() * 2 + btnItem.getWidth();
-			int num7 = bgSize.getHeight() - num3 + Y - imgKhungItem.getHeight() / 2;
+			// These offsets equal Paint's xScroll + wScroll + 15 and yScroll + 15 for the first
+			// cell. The width matches Paint's wbag, so the scroll area lines up with the drawn cells
+			// and both places must change together.
+			int xScroll = X + 23;
+			int yScroll = Y + 60;
+			int wScroll = indexBag[0].getWidth() + 2;
+			int xResultScroll = xScroll + wScroll + 15;
+			int yResultScroll = yScroll + 15;
+			int wResultScroll = imgKhungItem.getWidth() - imgDaNhan.getWidth() * 2 + btnItem.getWidth();
+			int hResultScroll = bgSize.getHeight() - yScroll + Y - imgKhungItem.getHeight() / 2;
 			scrollBag = new Scroll();
-			scrollBag.setStyle(Length, btnItem.getWidth() + 5, x2, num5 - btnItem.getHeight() / 2, num6, num7, isVertical: false, Length);
+			scrollBag.setStyle(Length, btnItem.getWidth() + 5, xResultScroll, yResultScroll - btnItem.getHeight() / 2, wResultScroll, hResultScroll, isVertical: false, Length);
 			GameCanvas.clearAllPointerEvent();
 		}
 		catch
@@ -596,15 +596,15 @@ public class PhucLoi : IActionListener
 			{
 				return;
 			}
-			int num = X;
-			int num2 = Y;
-			g.drawImage(bgSize, num, num2, 0);
-			int num3 = num + bgSize.getWidth() - imgX.getWidth();
-			int num4 = num2 + imgX.getWidth() / 2;
-			g.drawImage(imgX, num3, num4, 0);
+			int x = X;
+			int y = Y;
+			g.drawImage(bgSize, x, y, 0);
+			int xClose = x + bgSize.getWidth() - imgX.getWidth();
+			int yClose = y + imgX.getWidth() / 2;
+			g.drawImage(imgX, xClose, yClose, 0);
 			// Closing clears both popups and the selected item, so the window reopens in its plain
 			// state.
-			if (GameCanvas.isPointerHoldIn(num3, num4, imgX.getWidth(), imgX.getHeight()) && GameCanvas.isPointerJustRelease && GameCanvas.isPointerClick)
+			if (GameCanvas.isPointerHoldIn(xClose, yClose, imgX.getWidth(), imgX.getHeight()) && GameCanvas.isPointerJustRelease && GameCanvas.isPointerClick)
 			{
 				itemDetails = null;
 				isItemInfo = false;
@@ -622,36 +622,36 @@ public class PhucLoi : IActionListener
 			EnsureCurrentIndex();
 			// Offsets are read once per frame. If a tab switch rebuilds the scrolls mid-loop, the
 			// rest of this frame still uses the old values.
-			int num5 = ((scrollTab != null) ? scrollTab.cmy : 0);
-			int num6 = ((scrollList != null) ? scrollList.cmy : 0);
-			int num7 = ((scrollBag != null) ? scrollBag.cmx : 0);
-			int num8 = ((scrollBag != null) ? scrollBag.cmy : 0);
+			int cmytScroll = ((scrollTab != null) ? scrollTab.cmy : 0);
+			int cmylsScroll = ((scrollList != null) ? scrollList.cmy : 0);
+			int cmxScroll = ((scrollBag != null) ? scrollBag.cmx : 0);
+			int cmyScroll = ((scrollBag != null) ? scrollBag.cmy : 0);
 			// Origin of the tab column. InitScroll uses the same X + 23 and Y + 60.
-			int num9 = X + 23;
-			int num10 = Y + 60;
-			int num11 = indexBag[0].getWidth() + 2;
-			int h = bgSize.getHeight() - num10 + Y - imgKhungItem.getHeight() / 2;
+			int xScroll = X + 23;
+			int yScroll = Y + 60;
+			int wScroll = indexBag[0].getWidth() + 2;
+			int hScroll = bgSize.getHeight() - yScroll + Y - imgKhungItem.getHeight() / 2;
 			g.reset();
 			// A click inside an open popup is the popup's, not the tab's or cell's beneath it.
-			bool isInOverlay = (isItemInfo || isShowInfo) && GameCanvas.isPointerHoldIn(num9 + indexBag[0].getWidth() / 2 - imgChamhoi.getWidth() / 2, num10 - imgChamhoi.getHeight() - 25, bgSize.getWidth() / 2, bgSize.getHeight() - 30);
+			bool isInOverlay = (isItemInfo || isShowInfo) && GameCanvas.isPointerHoldIn(xScroll + indexBag[0].getWidth() / 2 - imgChamhoi.getWidth() / 2, yScroll - imgChamhoi.getHeight() - 25, bgSize.getWidth() / 2, bgSize.getHeight() - 30);
 			if (GetVisibleTabCount() > 0)
 			{
 				// Counts drawn tabs so hidden entries leave no gap, while i stays the array index
 				// that is stored in currIndex.
-				int num12 = 0;
+				int visibleTabIndex = 0;
 				for (int i = 0; i < PhucLoiList.arrPhucLoi.Length; i++)
 				{
 					if (PhucLoiList.arrPhucLoi[i] != null && PhucLoiList.arrPhucLoi[i].action >= 1)
 					{
 						// Clipping to the column and translating by -cmy scrolls the tabs. The hit
-						// test shifts the tab rectangle by the same -num5 and also requires the
-						// pointer inside the column, so tabs scrolled out of view cannot be
+						// test shifts the tab rectangle by the same -cmytScroll and also requires
+						// the pointer inside the column, so tabs scrolled out of view cannot be
 						// clicked.
-						g.setClip(num9, num10, num11, h);
-						g.translate(0, -num5);
-						g.drawImage(currIndex == i ? indexBag[1] : indexBag[0], num9, num10 + (indexBag[0].getHeight() + 2) * num12);
-						mFont.tahoma_7b_dark.drawString(g, PhucLoiList.arrPhucLoi[i].TabName, num9 + indexBag[0].getWidth() / 2, num10 + 5 + (indexBag[0].getHeight() + 2) * num12, mGraphics.VCENTER | mGraphics.HCENTER);
-						if (GameCanvas.isPointerHoldIn(num9, num10 + (indexBag[0].getHeight() + 2) * num12 - num5, indexBag[0].getWidth(), indexBag[0].getHeight()) && GameCanvas.isPointerHoldIn(num9, num10, num11, h) && GameCanvas.isPointerJustRelease && GameCanvas.isPointerClick && !isInOverlay)
+						g.setClip(xScroll, yScroll, wScroll, hScroll);
+						g.translate(0, -cmytScroll);
+						g.drawImage(currIndex == i ? indexBag[1] : indexBag[0], xScroll, yScroll + (indexBag[0].getHeight() + 2) * visibleTabIndex);
+						mFont.tahoma_7b_dark.drawString(g, PhucLoiList.arrPhucLoi[i].TabName, xScroll + indexBag[0].getWidth() / 2, yScroll + 5 + (indexBag[0].getHeight() + 2) * visibleTabIndex, mGraphics.VCENTER | mGraphics.HCENTER);
+						if (GameCanvas.isPointerHoldIn(xScroll, yScroll + (indexBag[0].getHeight() + 2) * visibleTabIndex - cmytScroll, indexBag[0].getWidth(), indexBag[0].getHeight()) && GameCanvas.isPointerHoldIn(xScroll, yScroll, wScroll, hScroll) && GameCanvas.isPointerJustRelease && GameCanvas.isPointerClick && !isInOverlay)
 						{
 							// Clicking the selected tab only consumes the click. Switching clears
 							// the popups and rebuilds the scrolls from the top.
@@ -665,47 +665,47 @@ public class PhucLoi : IActionListener
 							}
 							GameCanvas.clearAllPointerEvent();
 						}
-						num12++;
+						visibleTabIndex++;
 						g.reset();
 					}
 				}
 			}
 			else
 			{
-				mFont.tahoma_7b_dark.drawString(g, "Chưa có thông tin", num9 + indexBag[0].getHeight() / 2, num10 + 10, mGraphics.VCENTER | mGraphics.HCENTER);
+				mFont.tahoma_7b_dark.drawString(g, "Chưa có thông tin", xScroll + indexBag[0].getHeight() / 2, yScroll + 10, mGraphics.VCENTER | mGraphics.HCENTER);
 			}
 			g.reset();
-			int num13 = num9 + num11 + 10 + imgKhungItem.getWidth() / 2;
-			int y = num10 - mFont.tahoma_7b_dark.getHeight() - 7;
+			int xProgress = xScroll + wScroll + 10 + imgKhungItem.getWidth() / 2;
+			int yProgress = yScroll - mFont.tahoma_7b_dark.getHeight() - 7;
 			// Tabs with action 2 get one label and all others another. Both print
 			// count_phucloi[currIndex] through NinjaUtil.getMoneys, followed by the tab's tichLuy
 			// text.
 			if (PhucLoiList.arrPhucLoi[currIndex].action == 2)
 			{
-				mFont.tahoma_7b_red.drawString(g, "Tổng : " + NinjaUtil.getMoneys(Char.myCharz().count_phucloi[currIndex]) + " " + PhucLoiList.arrPhucLoi[currIndex].tichLuy, num13, y, mGraphics.VCENTER | mGraphics.HCENTER);
+				mFont.tahoma_7b_red.drawString(g, "Tổng : " + NinjaUtil.getMoneys(Char.myCharz().count_phucloi[currIndex]) + " " + PhucLoiList.arrPhucLoi[currIndex].tichLuy, xProgress, yProgress, mGraphics.VCENTER | mGraphics.HCENTER);
 			}
 			else
 			{
-				mFont.tahoma_7b_red.drawString(g, "Tích lũy: " + NinjaUtil.getMoneys(Char.myCharz().count_phucloi[currIndex]) + " " + PhucLoiList.arrPhucLoi[currIndex].tichLuy, num13, y, mGraphics.VCENTER | mGraphics.HCENTER);
+				mFont.tahoma_7b_red.drawString(g, "Tích lũy: " + NinjaUtil.getMoneys(Char.myCharz().count_phucloi[currIndex]) + " " + PhucLoiList.arrPhucLoi[currIndex].tichLuy, xProgress, yProgress, mGraphics.VCENTER | mGraphics.HCENTER);
 			}
-			int num14 = num9 + num11 + 10;
-			int num15 = num10;
-			int num16 = imgKhungItem.getWidth();
-			int num17 = bgSize.getHeight() - num10 + Y - imgKhungItem.getHeight() / 2;
+			int xListx1 = xScroll + wScroll + 10;
+			int yListx1 = yScroll;
+			int wListx = imgKhungItem.getWidth();
+			int hListx = bgSize.getHeight() - yScroll + Y - imgKhungItem.getHeight() / 2;
 			if (PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates != null && PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates.Length != 0 && PhucLoiList.arrPhucLoi[currIndex].action >= 1)
 			{
 				// First pass draws only the row frames, so the cells and buttons from later passes
 				// appear on top.
 				for (int j = 0; j < PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates.Length; j++)
 				{
-					g.setClip(num14, num15, num16, num17);
-					g.translate(0, -num6);
-					g.drawImage(imgKhungItem, num14, num15 + (imgKhungItem.getHeight() + 5) * j);
+					g.setClip(xListx1, yListx1, wListx, hListx);
+					g.translate(0, -cmylsScroll);
+					g.drawImage(imgKhungItem, xListx1, yListx1 + (imgKhungItem.getHeight() + 5) * j);
 					g.reset();
 				}
-				int num18 = num9 + num11 + 15;
-				int num19 = num10 + 15;
-				int num20 = imgKhungItem.getWidth() - imgDaNhan.getWidth() * 2 + btnItem.getWidth();
+				int xbag = xScroll + wScroll + 15;
+				int ybag = yScroll + 15;
+				int wbag = imgKhungItem.getWidth() - imgDaNhan.getWidth() * 2 + btnItem.getWidth();
 				for (int k = 0; k < PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates.Length; k++)
 				{
 					if (PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[k] == null || PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[k].arrItemPhucLoi == null)
@@ -713,17 +713,17 @@ public class PhucLoi : IActionListener
 						continue;
 					}
 					numCol2 = PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[k].arrItemPhucLoi.Length;
-					g.setClip(num14, num15, num20, num17);
+					g.setClip(xListx1, yListx1, wbag, hListx);
 					cellsBag = new Cell[numCol2];
 					// Two translates stack: the tier list's vertical offset, then scrollBag's cmx
-					// and cmy, so cells move with both scrolls. The hit test subtracts num7 and
-					// num6 from each cell position.
-					g.translate(0, -num6);
-					g.translate(-num7, -num8);
+					// and cmy, so cells move with both scrolls. The hit test subtracts cmxScroll
+					// and cmylsScroll from each cell position.
+					g.translate(0, -cmylsScroll);
+					g.translate(-cmxScroll, -cmyScroll);
 					for (int l = 0; l < numCol2; l++)
 					{
-						int ex = num18 + l * (btnItem.getWidth() + 5);
-						int ey = num19 + (imgKhungItem.getHeight() + 5) * k;
+						int ex = xbag + l * (btnItem.getWidth() + 5);
+						int ey = ybag + (imgKhungItem.getHeight() + 5) * k;
 						cellsBag[l] = new Cell(ex, ey);
 						cellsBag[l].paint(g);
 						Item[] arrItemPhucLoi = PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[k].arrItemPhucLoi;
@@ -740,7 +740,7 @@ public class PhucLoi : IActionListener
 							// Every cell passes 6 as the level, which GetColor_Item_Upgrade maps
 							// to colour code 4.
 							paintOptSlotItem(g, arrItemPhucLoi[l].template.type, 6, ex, ey, btnItem.getWidth(), btnItem.getHeight());
-							if (GameCanvas.isPointerHoldIn(cellsBag[l].x - num7, cellsBag[l].y - num6, btnItem.getWidth(), btnItem.getHeight()) && GameCanvas.isPointerHoldIn(num14, num15, num20, num17) && GameCanvas.isPointerJustRelease && GameCanvas.isPointerClick && !isInOverlay)
+							if (GameCanvas.isPointerHoldIn(cellsBag[l].x - cmxScroll, cellsBag[l].y - cmylsScroll, btnItem.getWidth(), btnItem.getHeight()) && GameCanvas.isPointerHoldIn(xListx1, yListx1, wbag, hListx) && GameCanvas.isPointerJustRelease && GameCanvas.isPointerClick && !isInOverlay)
 							{
 								// Selecting an item opens its popup and rebuilds scrollInfo for
 								// that item's options and description.
@@ -754,19 +754,19 @@ public class PhucLoi : IActionListener
 					g.reset();
 				}
 				g.reset();
-				// num22 is the clickable button column width (two stamp widths). num24 places the
-				// buttons near the right edge of the frame.
-				int num22 = imgDaNhan.getWidth() * 2;
-				int num23 = num17;
-				int num24 = num14 + imgKhungItem.getWidth() - imgDaNhan.getWidth() - 3;
-				int num25 = num10;
+				// wxArrResult is the clickable button column width (two stamp widths).
+				// xxArrResult places the buttons near the right edge of the frame.
+				int wxArrResult = imgDaNhan.getWidth() * 2;
+				int hxArrResult = hListx;
+				int xxArrResult = xListx1 + imgKhungItem.getWidth() - imgDaNhan.getWidth() - 3;
+				int yyArrResult = yScroll;
 				for (int m = 0; m < PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates.Length; m++)
 				{
 					if (PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[m] != null)
 					{
-						g.setClip(num14, num25, num16, num23);
-						g.translate(0, -num6);
-						mFont.tahoma_7b_white.drawString(g, PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[m].info, num18, num19 - mFont.tahoma_7b_white.getHeight() - 3 + (imgKhungItem.getHeight() + 5) * m, 0);
+						g.setClip(xListx1, yyArrResult, wListx, hxArrResult);
+						g.translate(0, -cmylsScroll);
+						mFont.tahoma_7b_white.drawString(g, PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[m].info, xbag, ybag - mFont.tahoma_7b_white.getHeight() - 3 + (imgKhungItem.getHeight() + 5) * m, 0);
 						// For templates with active 0, tabs with action 2 or 3 get a buy label and
 						// tabs with any other action a claim label. Once the player's active_phucloi
 						// entry for the template Id is non-zero, a stamp replaces the label.
@@ -779,50 +779,50 @@ public class PhucLoi : IActionListener
 							// nutnhan[0].
 							if (Char.myCharz().active_phucloi[PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[m].Id] == 0)
 							{
-								g.drawImage((Char.myCharz().count_phucloi[currIndex] >= PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[m].max_count) ? nutnhan[0] : nutnhan[1], num24, num25 + 15 + (imgKhungItem.getHeight() + 5) * m);
-								mFont.tahoma_7b_dark.drawString(g, "Nhận", num24 + nutnhan[0].getWidth() / 2, num25 + 15 + nutnhan[0].getHeight() / 3 + (imgKhungItem.getHeight() + 5) * m, mGraphics.VCENTER | mGraphics.HCENTER);
+								g.drawImage((Char.myCharz().count_phucloi[currIndex] >= PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[m].max_count) ? nutnhan[0] : nutnhan[1], xxArrResult, yyArrResult + 15 + (imgKhungItem.getHeight() + 5) * m);
+								mFont.tahoma_7b_dark.drawString(g, "Nhận", xxArrResult + nutnhan[0].getWidth() / 2, yyArrResult + 15 + nutnhan[0].getHeight() / 3 + (imgKhungItem.getHeight() + 5) * m, mGraphics.VCENTER | mGraphics.HCENTER);
 							}
 							else
 							{
-								g.drawImage(nutnhan[1], num24, num25 + 15 + (imgKhungItem.getHeight() + 5) * m);
-								g.drawImage(imgDaNhan, num24, num25 + 15 + (imgKhungItem.getHeight() + 5) * m);
+								g.drawImage(nutnhan[1], xxArrResult, yyArrResult + 15 + (imgKhungItem.getHeight() + 5) * m);
+								g.drawImage(imgDaNhan, xxArrResult, yyArrResult + 15 + (imgKhungItem.getHeight() + 5) * m);
 							}
 						}
 						else if (PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[m].active == 0 && PhucLoiList.arrPhucLoi[currIndex].action == 2)
 						{
 							if (Char.myCharz().active_phucloi[PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[m].Id] == 0)
 							{
-								g.drawImage((Char.myCharz().count_phucloi[currIndex] >= PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[m].max_count) ? nutnhan[0] : nutnhan[1], num24, num25 + 15 + (imgKhungItem.getHeight() + 5) * m);
-								mFont.tahoma_7b_dark.drawString(g, "Mua", num24 + nutnhan[0].getWidth() / 2, num25 + 15 + nutnhan[1].getHeight() / 3 + (imgKhungItem.getHeight() + 5) * m, mGraphics.VCENTER | mGraphics.HCENTER);
+								g.drawImage((Char.myCharz().count_phucloi[currIndex] >= PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[m].max_count) ? nutnhan[0] : nutnhan[1], xxArrResult, yyArrResult + 15 + (imgKhungItem.getHeight() + 5) * m);
+								mFont.tahoma_7b_dark.drawString(g, "Mua", xxArrResult + nutnhan[0].getWidth() / 2, yyArrResult + 15 + nutnhan[1].getHeight() / 3 + (imgKhungItem.getHeight() + 5) * m, mGraphics.VCENTER | mGraphics.HCENTER);
 							}
 							else
 							{
-								g.drawImage(nutnhan[1], num24, num25 + 15 + (imgKhungItem.getHeight() + 5) * m);
-								g.drawImage(imgDaMua, num24, num25 + 15 + (imgKhungItem.getHeight() + 5) * m);
+								g.drawImage(nutnhan[1], xxArrResult, yyArrResult + 15 + (imgKhungItem.getHeight() + 5) * m);
+								g.drawImage(imgDaMua, xxArrResult, yyArrResult + 15 + (imgKhungItem.getHeight() + 5) * m);
 							}
 						}
 						else if (PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[m].active == 0 && PhucLoiList.arrPhucLoi[currIndex].action == 3)
 						{
 							if (Char.myCharz().active_phucloi[PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[m].Id] == 0)
 							{
-								g.drawImage((Char.myCharz().count_phucloi[currIndex] == PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[m].max_count) ? nutnhan[0] : nutnhan[1], num24, num25 + 15 + (imgKhungItem.getHeight() + 5) * m);
-								mFont.tahoma_7b_dark.drawString(g, "Mua", num24 + nutnhan[0].getWidth() / 2, num25 + 15 + nutnhan[0].getHeight() / 3 + (imgKhungItem.getHeight() + 5) * m, mGraphics.VCENTER | mGraphics.HCENTER);
+								g.drawImage((Char.myCharz().count_phucloi[currIndex] == PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[m].max_count) ? nutnhan[0] : nutnhan[1], xxArrResult, yyArrResult + 15 + (imgKhungItem.getHeight() + 5) * m);
+								mFont.tahoma_7b_dark.drawString(g, "Mua", xxArrResult + nutnhan[0].getWidth() / 2, yyArrResult + 15 + nutnhan[0].getHeight() / 3 + (imgKhungItem.getHeight() + 5) * m, mGraphics.VCENTER | mGraphics.HCENTER);
 							}
 							else
 							{
-								g.drawImage(nutnhan[1], num24, num25 + 15 + (imgKhungItem.getHeight() + 5) * m);
-								g.drawImage(imgDaMua, num24, num25 + 15 + (imgKhungItem.getHeight() + 5) * m);
+								g.drawImage(nutnhan[1], xxArrResult, yyArrResult + 15 + (imgKhungItem.getHeight() + 5) * m);
+								g.drawImage(imgDaMua, xxArrResult, yyArrResult + 15 + (imgKhungItem.getHeight() + 5) * m);
 							}
 						}
 						else
 						{
-							g.drawImage((Char.myCharz().count_phucloi[currIndex] >= PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[m].max_count) ? nutnhan[0] : nutnhan[1], num24, num25 + 15 + (imgKhungItem.getHeight() + 5) * m);
-							mFont.tahoma_7b_dark.drawString(g, "Mua", num24 + nutnhan[0].getWidth() / 2, num25 + 15 + nutnhan[0].getHeight() / 3 + (imgKhungItem.getHeight() + 5) * m, mGraphics.VCENTER | mGraphics.HCENTER);
+							g.drawImage((Char.myCharz().count_phucloi[currIndex] >= PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[m].max_count) ? nutnhan[0] : nutnhan[1], xxArrResult, yyArrResult + 15 + (imgKhungItem.getHeight() + 5) * m);
+							mFont.tahoma_7b_dark.drawString(g, "Mua", xxArrResult + nutnhan[0].getWidth() / 2, yyArrResult + 15 + nutnhan[0].getHeight() / 3 + (imgKhungItem.getHeight() + 5) * m, mGraphics.VCENTER | mGraphics.HCENTER);
 						}
 						// The click fires in every button state, stamped or not, and sends the
 						// template Id through Service.ActivePhucLoi. The second test keeps the
 						// pointer inside the button column.
-						if (GameCanvas.isPointerHoldIn(num24, num25 + 15 + (imgKhungItem.getHeight() + 5) * m - num6, nutnhan[0].getWidth(), nutnhan[0].getHeight()) && GameCanvas.isPointerClick && GameCanvas.isPointerJustRelease && GameCanvas.isPointerHoldIn(num24, num25, num22, num23))
+						if (GameCanvas.isPointerHoldIn(xxArrResult, yyArrResult + 15 + (imgKhungItem.getHeight() + 5) * m - cmylsScroll, nutnhan[0].getWidth(), nutnhan[0].getHeight()) && GameCanvas.isPointerClick && GameCanvas.isPointerJustRelease && GameCanvas.isPointerHoldIn(xxArrResult, yyArrResult, wxArrResult, hxArrResult))
 						{
 							Service.gI().ActivePhucLoi(PhucLoiList.arrPhucLoi[currIndex].arrPhucLoiTemplates[m].Id);
 							GameCanvas.clearAllPointerEvent();
@@ -834,20 +834,20 @@ public class PhucLoi : IActionListener
 			}
 			else
 			{
-				mFont.tahoma_7b_dark.drawString(g, "Chưa có thông tin", num14 + imgKhungItem.getWidth() / 2, num15 + 20, mGraphics.VCENTER | mGraphics.HCENTER);
+				mFont.tahoma_7b_dark.drawString(g, "Chưa có thông tin", xListx1 + imgKhungItem.getWidth() / 2, yListx1 + 20, mGraphics.VCENTER | mGraphics.HCENTER);
 			}
-			g.drawImage(imgChamhoi, num9 + indexBag[0].getWidth() / 2 - imgChamhoi.getWidth() / 2, num10 - imgChamhoi.getHeight() - 5, 0);
+			g.drawImage(imgChamhoi, xScroll + indexBag[0].getWidth() / 2 - imgChamhoi.getWidth() / 2, yScroll - imgChamhoi.getHeight() - 5, 0);
 			// The question-mark icon opens the tab description and closes any item popup, so only
 			// one popup shows at a time.
-			if (GameCanvas.isPointerHoldIn(num9 + indexBag[0].getWidth() / 2 - imgChamhoi.getWidth() / 2, num10 - imgChamhoi.getHeight() - 5, imgChamhoi.getWidth(), imgChamhoi.getHeight()) && GameCanvas.isPointerJustRelease && GameCanvas.isPointerClick)
+			if (GameCanvas.isPointerHoldIn(xScroll + indexBag[0].getWidth() / 2 - imgChamhoi.getWidth() / 2, yScroll - imgChamhoi.getHeight() - 5, imgChamhoi.getWidth(), imgChamhoi.getHeight()) && GameCanvas.isPointerJustRelease && GameCanvas.isPointerClick)
 			{
 				isItemInfo = false;
 				isShowInfo = true;
 				GameCanvas.clearAllPointerEvent();
 			}
 			// Both popups share one box above the lists and return early unless their flag is set.
-			paintShowInfo(g, num9 + indexBag[0].getWidth() / 2 - imgChamhoi.getWidth() / 2, num10 - imgChamhoi.getHeight() - 25, bgSize.getWidth() / 2, bgSize.getHeight() - 30);
-			paintItemDetails(g, num9 + indexBag[0].getWidth() / 2 - imgChamhoi.getWidth() / 2, num10 - imgChamhoi.getHeight() - 25, bgSize.getWidth() / 2, bgSize.getHeight() - 30);
+			paintShowInfo(g, xScroll + indexBag[0].getWidth() / 2 - imgChamhoi.getWidth() / 2, yScroll - imgChamhoi.getHeight() - 25, bgSize.getWidth() / 2, bgSize.getHeight() - 30);
+			paintItemDetails(g, xScroll + indexBag[0].getWidth() / 2 - imgChamhoi.getWidth() / 2, yScroll - imgChamhoi.getHeight() - 25, bgSize.getWidth() / 2, bgSize.getHeight() - 30);
 		}
 		catch
 		{
@@ -867,8 +867,8 @@ public class PhucLoi : IActionListener
 			{
 				return;
 			}
-			int num = ((scrollInfo != null) ? scrollInfo.cmy : 0);
-			int num2 = ((scrollInfo != null) ? scrollInfo.cmx : 0);
+			int cmyInfo = ((scrollInfo != null) ? scrollInfo.cmy : 0);
+			int cmxInfo = ((scrollInfo != null) ? scrollInfo.cmx : 0);
 			g.setColor(0xFFFFFF);
 			g.fillRect(x, y, w, h, 10);
 			SmallImage.drawSmallImage(g, itemDetails.template.iconID, x + 3, y + 3, 0, 0);
@@ -904,8 +904,8 @@ public class PhucLoi : IActionListener
 			g.setColor(0);
 			g.fillRect(x + w - 6, y + 40, 4, h - 80, 10);
 			g.setColor(Color.white);
-			g.fillRect(x + w - 6, y + 41 + num, 2, 20, 10);
-			g.translate(num2, -num);
+			g.fillRect(x + w - 6, y + 41 + cmyInfo, 2, 20, 10);
+			g.translate(cmxInfo, -cmyInfo);
 			if (itemDetails.quantity > 0)
 			{
 				mFont.tahoma_7b_red.drawString(g, "Số Lượng: " + itemDetails.quantity, x + 6, y + 41, 0);
@@ -915,22 +915,22 @@ public class PhucLoi : IActionListener
 			// option.
 			if (itemDetails.itemOption != null && itemDetails.itemOption.Length != 0)
 			{
-				int num3 = y + 53;
+				int yLine = y + 53;
 				for (int k = 0; k < itemDetails.itemOption.Length; k++)
 				{
 					if (itemDetails.itemOption[k].optionTemplate.id != 107 && itemDetails.itemOption[k].optionTemplate.id != 102)
 					{
-						mFont.tahoma_7b_green.drawString(g, itemDetails.itemOption[k].getOptionString(), x + 6, num3, 0);
-						num3 += 12;
+						mFont.tahoma_7b_green.drawString(g, itemDetails.itemOption[k].getOptionString(), x + 6, yLine, 0);
+						yLine += 12;
 					}
 				}
-				mFont.tahoma_7_grey.drawString(g, "-------", x + 6, num3, 0);
-				num3 += 12;
+				mFont.tahoma_7_grey.drawString(g, "-------", x + 6, yLine, 0);
+				yLine += 12;
 				List<string> list = BreakStringIntoLines(itemDetails.template.description, w - 12, mFont.tahoma_7_grey);
 				int height = mFont.tahoma_7_grey.getHeight();
 				for (int l = 0; l < list.Count; l++)
 				{
-					mFont.tahoma_7_grey.drawString(g, list[l], x + 6, num3 + l * height, 0);
+					mFont.tahoma_7_grey.drawString(g, list[l], x + 6, yLine + l * height, 0);
 				}
 			}
 			g.reset();
