@@ -280,15 +280,15 @@ public class PhucLoi : IActionListener
 		{
 			return 0;
 		}
-		int num = 0;
+		int count = 0;
 		for (int i = 0; i < PhucLoiList.arrPhucLoi.Length; i++)
 		{
 			if (PhucLoiList.arrPhucLoi[i] != null && PhucLoiList.arrPhucLoi[i].action >= 1)
 			{
-				num++;
+				count++;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	/// <summary>
@@ -341,11 +341,11 @@ public class PhucLoi : IActionListener
 	public void ReloadDataUI(bool keepPos = true)
 	{
 		EnsureCurrentIndex();
-		int num = ((scrollTab != null) ? scrollTab.cmy : 0);
-		int num2 = ((scrollList != null) ? scrollList.cmy : 0);
-		int num3 = ((scrollBag != null) ? scrollBag.cmy : 0);
-		int num4 = ((scrollBag != null) ? scrollBag.cmx : 0);
-		int num5 = ((scrollInfo != null) ? scrollInfo.cmy : 0);
+		int oldTabY = ((scrollTab != null) ? scrollTab.cmy : 0);
+		int oldListY = ((scrollList != null) ? scrollList.cmy : 0);
+		int oldBagY = ((scrollBag != null) ? scrollBag.cmy : 0);
+		int oldBagX = ((scrollBag != null) ? scrollBag.cmx : 0);
+		int oldInfoY = ((scrollInfo != null) ? scrollInfo.cmy : 0);
 		InitScrollTab();
 		InitScrollList();
 		InitScroll();
@@ -354,20 +354,20 @@ public class PhucLoi : IActionListener
 		{
 			if (scrollTab != null)
 			{
-				scrollTab.cmy = Mathf.Clamp(num, 0, scrollTab.cmyLim);
+				scrollTab.cmy = Mathf.Clamp(oldTabY, 0, scrollTab.cmyLim);
 			}
 			if (scrollList != null)
 			{
-				scrollList.cmy = Mathf.Clamp(num2, 0, scrollList.cmyLim);
+				scrollList.cmy = Mathf.Clamp(oldListY, 0, scrollList.cmyLim);
 			}
 			if (scrollBag != null)
 			{
-				scrollBag.cmy = Mathf.Clamp(num3, 0, scrollBag.cmyLim);
-				scrollBag.cmx = Mathf.Clamp(num4, 0, scrollBag.cmxLim);
+				scrollBag.cmy = Mathf.Clamp(oldBagY, 0, scrollBag.cmyLim);
+				scrollBag.cmx = Mathf.Clamp(oldBagX, 0, scrollBag.cmxLim);
 			}
 			if (scrollInfo != null)
 			{
-				scrollInfo.cmy = Mathf.Clamp(num5, 0, scrollInfo.cmyLim);
+				scrollInfo.cmy = Mathf.Clamp(oldInfoY, 0, scrollInfo.cmyLim);
 			}
 		}
 	}
